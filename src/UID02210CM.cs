@@ -150,7 +150,7 @@ namespace Ixlelin.UserPanel
 
             Dot.StreamObject.QueryRows dataReader = new Dot.StreamObject.QueryRows(Trans);
             dataReader.CommandText = oZZQLite.SQLStatement;
-            dataReader.Top = 10;
+            dataReader.Top = oAgent.Restrict;
             dataReader.Open();
 
             Dot.StreamObject.Wxf objTable = new Dot.StreamObject.Wxf();
@@ -489,7 +489,8 @@ namespace Ixlelin.UserPanel
             // records.
             if (!string.IsNullOrEmpty(ZZLOGON_ID)) objCondition.Equals("LOGON_ID",ZZLOGON_ID);
             // Update permission conditions can hide a record that exists, and the result is then
-            // reported as DataNotFd.
+            // reported as DataNotFd. Verify left the table name at ZUPRGHDM.
+            _DataPermission.TABLE_NAME = "ZNUSRDFM";
             _DataPermission.UpdateCondition(objCondition);
 
             Dot.StreamObject.EntityObject _ReturnEntity = Trans.RetrieveEntity(objRetrieveEntity);
