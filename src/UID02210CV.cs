@@ -465,9 +465,9 @@ namespace Ixlelin.UserPanel
 				
 				if(i.getValue("CDF_TP_CODE") == "D")
 					objAComponent = new WebDateBox();
-				else if(i.getValue("CDF_CODE") == "L")
+				else if(i.getValue("CDF_TP_CODE") == "L")
 					objAComponent = new WebCheckBox();
-				else if(i.getValue("CDF_CODE") == "N")
+				else if(i.getValue("CDF_TP_CODE") == "N")
 					objAComponent = new WebFloatBox();
 				else
 					objAComponent = new WebTextBox();

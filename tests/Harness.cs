@@ -16,6 +16,10 @@ namespace Tests
     public class Harness : IDisposable
     {
         private static readonly string Template = MakeTemplate();
+        // Mono's System.Web swaps in its web.config reader once it starts; the tests keep App.config's.
+        private static readonly System.Reflection.FieldInfo ConfigSystem = typeof(System.Configuration.ConfigurationManager)
+            .GetField("configSystem", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        private static readonly object AppConfig = System.Configuration.ConfigurationManager.AppSettings.Count > 0 ? ConfigSystem.GetValue(null) : null;
         private readonly string _Dir = Path.Combine(Path.GetTempPath(), "uid02210c-" + Guid.NewGuid().ToString("N"));
         private readonly List<StreamContext> _Contexts = new List<StreamContext>();
         private readonly SessionStateItemCollection _Session = new SessionStateItemCollection();
@@ -88,6 +92,7 @@ namespace Tests
             SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("s1", _Session,
                 new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
             HttpContext.Current = context;
+            ConfigSystem.SetValue(null, AppConfig);
             UID02210CUI ui = new UID02210CUI();
             ui.OnInit(context);
             ui.Process();
