@@ -132,10 +132,11 @@ namespace Ixlelin.Framework.UI
             return "<input type=\"" + Type + "\"" + Attr("name", Name) + Attr("id", Name) + Attr("value", Text)
                 + (Length > 0 ? Attr("maxlength", Length.ToString()) : "")
                 + (OnBlurEvents != "" ? Attr("onblur", OnBlurEvents) : "")
-                + (editable ? "" : " readonly") + Extra(trans) + ">";
+                + (editable ? "" : " readonly") + Extra() + ">" + After(trans);
         }
 
-        internal virtual string Extra(StreamContext trans) { return ""; }
+        internal virtual string Extra() { return ""; }
+        internal virtual string After(StreamContext trans) { return ""; }
 
         internal static string Attr(string name, string value)
         {
@@ -148,10 +149,8 @@ namespace Ixlelin.Framework.UI
         public WebBrowser Browser { get; set; }
         public string UGET_CODE { get; set; } = "";
 
-        internal override string Extra(StreamContext trans)
-        {
-            return Browser == null ? "" : Attr("list", Name + "_list") + ">" + Browser.DataList(Name + "_list", trans).TrimEnd('>');
-        }
+        internal override string Extra() { return Browser == null ? "" : Attr("list", Name + "_list"); }
+        internal override string After(StreamContext trans) { return Browser == null ? "" : Browser.DataList(Name + "_list", trans); }
     }
 
     public class WebDateBox : AComponent
@@ -163,7 +162,7 @@ namespace Ixlelin.Framework.UI
     {
         protected override string Type { get { return "number"; } }
 
-        internal override string Extra(StreamContext trans)
+        internal override string Extra()
         {
             return Attr("step", Decimal_Point > 0 ? Math.Pow(10, -Decimal_Point).ToString(System.Globalization.CultureInfo.InvariantCulture) : "1");
         }
