@@ -101,7 +101,6 @@ namespace Tests
             return html.ToString();
         }
 
-        public object SessionValue(string key) { return _Session[key]; }
         public void SetSession(string key, object value) { _Session[key] = value; }
     }
 }

@@ -31,11 +31,6 @@ namespace Tests
             return Regex.IsMatch(html, "name=\"" + name + "\"[^>]*readonly");
         }
 
-        private static int Picks(string html)
-        {
-            return Regex.Matches(html, "RETRIEVE:PICKUP;VIEW;").Count;
-        }
-
         [Fact]
         public void Open_shows_the_form_toolbar_and_lookup_and_refuses_an_unknown_block()
         {
