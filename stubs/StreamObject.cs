@@ -30,13 +30,12 @@ namespace Dot.StreamObject
                 .Where(m => m.Value != null).ToList();
         }
 
-        internal static PropertyInfo Column(Type type, string name)
+        /// <summary>The mapped property of a column; its Key is null when the name is not one.</summary>
+        internal static KeyValuePair<PropertyInfo, AttributeMapping> Column(Type type, string name)
         {
             // "TABLE.COLUMN" and "COLUMN" both name a mapped column; anything else is not one.
             string column = name.Substring(name.LastIndexOf('.') + 1);
-            foreach (var m in Mappings(type))
-                if (column != "" && string.Equals(m.Value.ColumnName, column, StringComparison.OrdinalIgnoreCase)) return m.Key;
-            return null;
+            return Mappings(type).FirstOrDefault(m => column != "" && string.Equals(m.Value.ColumnName, column, StringComparison.OrdinalIgnoreCase));
         }
     }
 
@@ -156,10 +155,8 @@ namespace Dot.StreamObject
 
         private void Add(string column, string op, object value)
         {
-            PropertyInfo property = EntityObject.Column(_EntityType, column ?? "");
-            if (property == null) return;
-            string name = ((AttributeMapping)property.GetCustomAttribute(typeof(AttributeMapping))).ColumnName;
-            _Terms.Add(new KeyValuePair<string, object>(name + op, value));
+            var mapping = EntityObject.Column(_EntityType, column ?? "");
+            if (mapping.Key != null) _Terms.Add(new KeyValuePair<string, object>(mapping.Value.ColumnName + op, value));
         }
 
         /// <summary>Own terms ANDed, with the nested conditions ORed as one group; "" when empty.</summary>
@@ -198,9 +195,8 @@ namespace Dot.StreamObject
 
         public void OrderBy(string column, bool asc)
         {
-            PropertyInfo property = EntityObject.Column(EntityType, column);
-            if (property != null)
-                _Order.Add(((AttributeMapping)property.GetCustomAttribute(typeof(AttributeMapping))).ColumnName + (asc ? " ASC" : " DESC"));
+            var mapping = EntityObject.Column(EntityType, column);
+            if (mapping.Key != null) _Order.Add(mapping.Value.ColumnName + (asc ? " ASC" : " DESC"));
         }
 
         internal void Build(SqliteCommand command)
@@ -356,7 +352,7 @@ namespace Dot.StreamObject
             Type type = entity.GetType();
             return string.Join(" AND ", KeyColumns(TableOf(type)).Select(column => {
                 string parameter = "@k" + command.Parameters.Count;
-                command.Parameters.AddWithValue(parameter, ToDb(EntityObject.Column(type, column).GetValue(entity)));
+                command.Parameters.AddWithValue(parameter, ToDb(EntityObject.Column(type, column).Key.GetValue(entity)));
                 return column + " = " + parameter;
             }));
         }

@@ -83,8 +83,6 @@ namespace Tests
             return model;
         }
 
-        public StreamContext Trans(UID02210CM model) { return model.Trans; }
-
         /// <summary>One request to the page as the host runs it (OnInit, Process, Render), within this test's session.</summary>
         public string Page(string query, string page = "UID02210C.aspx")
         {

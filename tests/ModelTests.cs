@@ -120,7 +120,7 @@ namespace Tests
             Assert.Equal("u1", entity.UZADD_USER);
             Assert.NotEqual("", entity.UZADD_DATE);
             Assert.Equal("S1", entity.USECURITY_CODE1);
-            var row = Trans(model).Rows("SELECT * FROM ZNUSRDFM WHERE USRDF_CODE = 'NEWCODE'").Single();
+            var row = model.Trans.Rows("SELECT * FROM ZNUSRDFM WHERE USRDF_CODE = 'NEWCODE'").Single();
             Assert.Equal("UID02210C", row["UID_CODE"]);
             Assert.Equal("u1", row["ZADD_USER"]);
             Assert.Equal("50", row["ZSECURITY_RIGHT"]);
@@ -137,7 +137,7 @@ namespace Tests
             Assert.Equal("LOGON_ID:NotAddnewRight", Logistic(model.AddNew(Entity("u2", "UID02210C", "X"))));
             Assert.Equal("USRDF_CODE:DataExist", Logistic(model.AddNew(Entity("u1", "UID02210C", "COLOR"))));
             Assert.Equal("UID02210C:NotAddnewRight", Logistic(Model("u2").AddNew(Entity("u2", "UID02210C", "X"))));
-            Assert.Empty(Trans(model).Rows("SELECT 1 FROM ZNUSRDFM WHERE USRDF_CODE = 'X'"));
+            Assert.Empty(model.Trans.Rows("SELECT 1 FROM ZNUSRDFM WHERE USRDF_CODE = 'X'"));
         }
 
         [Fact]
@@ -150,7 +150,7 @@ namespace Tests
             Assert.Empty(entity.Exceptions);
             Assert.Equal("2026/01/05 09:01:00", entity.UZADD_DATE);
             Assert.Equal("u1", entity.UZCHG_USER);
-            var row = Trans(model).Rows("SELECT * FROM ZNUSRDFM WHERE USRDF_CODE = 'FONT'").Single();
+            var row = model.Trans.Rows("SELECT * FROM ZNUSRDFM WHERE USRDF_CODE = 'FONT'").Single();
             Assert.Equal("Sans", row["USRDF_DATA"]);
             Assert.Equal("2026-01-05 09:01:00", row["ZADD_DATE"]);
             Assert.NotEqual("", row["ZCHG_DATE"]);
@@ -162,7 +162,7 @@ namespace Tests
             Exec("INSERT INTO ZNUSRDFM (LOGON_ID, UID_CODE, USRDF_CODE, USRDF_DATA, ZSECURITY_RIGHT) VALUES ('u1', 'UID02210C', 'AAA', 'secret', 90)");
             UID02210CM model = Model();
             Assert.Equal("USRDF_CODE:DataNotFd", Logistic(model.Update(Entity("u1", "UID02210C", "AAA"))));
-            Assert.Equal("secret", Trans(model).Rows("SELECT USRDF_DATA FROM ZNUSRDFM WHERE USRDF_CODE = 'AAA'").Single()["USRDF_DATA"]);
+            Assert.Equal("secret", model.Trans.Rows("SELECT USRDF_DATA FROM ZNUSRDFM WHERE USRDF_CODE = 'AAA'").Single()["USRDF_DATA"]);
             Assert.Equal("USRDF_CODE:DataNotFd", Logistic(model.Update(Entity("u1", "UID02210C", "MISSING"))));
             Assert.Equal("USRDF_CODE:DataMiss,USRDF_CODE:DataMiss", Logistic(model.Update(Entity("u1", "UID02210C", ""))));
             Assert.Equal("UID02210C:NotUpdateRight", Logistic(Model("u2").Update(Entity("u2", "UID02210C", "COLOR"))));
@@ -173,7 +173,7 @@ namespace Tests
         {
             UID02210CM model = Model();
             Assert.Empty(model.Delete(Entity("u1", "UID02210C", "FONT")).Exceptions);
-            Assert.Empty(Trans(model).Rows("SELECT 1 FROM ZNUSRDFM WHERE USRDF_CODE = 'FONT'"));
+            Assert.Empty(model.Trans.Rows("SELECT 1 FROM ZNUSRDFM WHERE USRDF_CODE = 'FONT'"));
             Assert.Equal("UID_CODE:DataMiss", Logistic(model.Delete(Entity("u1", "", ""))));
             Assert.Equal("USRDF_CODE:DataNotFd", Logistic(model.Delete(Entity("u1", "UID02210C", "FONT"))));
             Assert.Equal("UID02210C:NotDeleteRight", Logistic(Model("u2").Delete(Entity("u2", "UID02210C", "COLOR"))));
