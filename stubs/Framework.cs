@@ -65,9 +65,7 @@ namespace Ixlelin.Framework.Util
         {
             HttpContext context = HttpContext.Current;
             if (context == null) return "";
-            string value = null;
-            try { value = context.Request.Form[name]; } catch (Exception) { }
-            return value ?? context.Request.QueryString[name] ?? "";
+            return context.Request.Form[name] ?? context.Request.QueryString[name] ?? "";
         }
 
         public static string DbName()
