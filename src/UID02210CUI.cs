@@ -80,7 +80,7 @@ namespace Ixlelin.UserPanel
                     _XEventArgs.Data["LOOKUP_DATA"] = _UID02210CV.ZZLookup;
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "USRDF_CODE";
                     _UID02210CV.ZZPanels["UID02210C", "lookup"] = _UID02210CV.ZZLookup;
-                    _UID02210CV.ZZPanels["UID02210C", "column"] = _UID02210CV.ZZLookup;
+                    _UID02210CV.ZZPanels["UID02210C", "column"] = "USRDF_CODE";
                 }
             }
             else if (cDefined_Code == "PICKUP")

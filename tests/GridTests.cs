@@ -67,6 +67,8 @@ namespace Tests
             Assert.Contains("name=\"Txt_Quick_Search\" value=\"rows\"", html);
             Assert.Contains("name=\"ZZVIEW_STAGEU_CODE\" value=\"S2\"", html);
             Assert.Equal(1, Picks(html));
+            Post("ZZEventBtn=RETRIEVE:LOOKUP%3bVIEW&Txt_Quick_Search=PAGE&Txt_Quick_Field=");
+            Assert.Contains("name=\"Txt_Quick_Field\" value=\"USRDF_CODE\"", Page("ZZLiveBlock=B1&ZZEventBtn=RETRIEVE:ACTIVETAB%3bVIEW"));
         }
 
         [Fact]
