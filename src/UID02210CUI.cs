@@ -299,7 +299,6 @@ namespace Ixlelin.UserPanel
         {
             _UID02210CV.OnInit(objHttpContext);
             DbName = _UID02210CV.DbName;
-            DbName = _UID02210CV.DbName;
             ZZEventArgs = _UID02210CV.ZZEventArgs;
             ZZVIEW_STATUS_CODE = _UID02210CV.ZZVIEW_STATUS_CODE;
             _UID02210CM.ZZLOGON_ID = _UID02210CV.ZZLOGON_ID;
