@@ -219,7 +219,7 @@ namespace Ixlelin.UserPanel
                 case "LAST" : 
                     // The last record is read by reversing the display order and taking the first
                     // row.
-                    objRetrieveEntity.OrderBy("USRDF_CODE", (bOrderByAsc) ? false: true);
+                    objRetrieveEntity.OrderBy("USRDF_CODE", !bOrderByAsc);
                     break;
                 case "NEXT" :
                     //檢索條件
@@ -243,13 +243,13 @@ namespace Ixlelin.UserPanel
                     break;
                 case "PREV":
                     //檢索條件
-                    if(bOrderByAsc == true){
+                    if(bOrderByAsc){
                         objCondition.LessThan("USRDF_CODE", _Entity.USRDF_CODE);
                     } else {
                         objCondition.GreaterThan("USRDF_CODE", _Entity.USRDF_CODE);
                     }
                     //顯示次序
-                    objRetrieveEntity.OrderBy("USRDF_CODE", (bOrderByAsc) ? false: true);
+                    objRetrieveEntity.OrderBy("USRDF_CODE", !bOrderByAsc);
                     break;
                 case "CANCEL":
                     objRetrieveEntity.OrderBy("USRDF_CODE", bOrderByAsc);
