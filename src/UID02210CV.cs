@@ -16,15 +16,12 @@ using Dot.StreamObject;
 namespace Ixlelin.UserPanel
 {
 	/// <summary>
-	/// Summary description for UID02210CV.
+	/// Page component for the per-login data entries of table code UID02210C. Call OnInit once
+	/// before Render, because Render uses the form, lookup, grid panel and window that OnInit
+	/// builds.
 	/// </summary>
 	public class UID02210CV
 	{
-		/// <summary>
-		/// Page component for the per-login data entries of table code UID02210C. Call OnInit once
-		/// before Render, because Render uses the form, lookup, grid panel and window that OnInit
-		/// builds.
-		/// </summary>
 		private const string ZFILE_NAME = "UID02210CV";
 		private const string IXLELIN_EDITION = "MIN";
 		private XForm oXForm;
